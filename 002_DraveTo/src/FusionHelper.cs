@@ -1,0 +1,18 @@
+namespace DraveTo
+{
+    using System;
+    using System.Reflection;
+
+    /// <summary>
+    /// Deriving from MarshalByRefObject lets code in another AppDomain call this through a proxy.
+    /// </summary>
+    internal class FusionHelper : MarshalByRefObject
+    {
+        // Methods
+        internal string FullAssemblyName(string assemblyfile)
+        {
+            Assembly assembly = Assembly.LoadFrom(assemblyfile);
+            return assembly.FullName;
+        }
+    }
+}
