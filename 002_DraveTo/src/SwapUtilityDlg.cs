@@ -11,6 +11,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
+using AppDomainAssemblyLoader;
 using Process = System.Diagnostics.Process;
 using Thread = System.Threading.Thread;
 
@@ -143,11 +144,6 @@ namespace DraveTo
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-			// Compiler access and toolbox setup run on a worker thread while the Load handler
-			// shows the Initialize dialog modally. The thread closes that dialog through Invoke,
-			// so the close runs on the UI thread and releases the Load handler.
-			Thread init = new Thread( new ThreadStart( ShowInitDlgByThread ));
-			init.Start();
 		}
 
 		public void ShowInitializeDlg()
@@ -167,8 +163,7 @@ namespace DraveTo
 			SetupCompilerAccess();
 			SetToolbox();
 			initDlgHandler dlgHandler = new initDlgHandler(CloseInitializeDlg);
-			// Invoke blocks until the form's handle exists and the close delegate has run on the
-			// UI thread.
+			// Invoke blocks until the close delegate has run on the UI thread.
 			this.Invoke(dlgHandler);
 		}
 		/// <summary>
@@ -862,7 +857,7 @@ namespace DraveTo
 			string[] projectFiles = Directory.GetFiles(BinPath);
 			foreach(string project in projectFiles)
 			{
-				string asmFile = project.Substring(project.LastIndexOf("\\") + 1);
+				string asmFile = Path.GetFileName(project);
 				if (asmFile.EndsWith(".dll"))
 				{
 					string asmName = asmFile.Substring(0, asmFile.Length - 4);
@@ -1051,7 +1046,7 @@ namespace DraveTo
 							string[] projectFiles = Directory.GetFiles(folder);
 							foreach(string project in projectFiles)
 							{
-								string asmFile = project.Substring(project.LastIndexOf("\\") + 1);
+								string asmFile = Path.GetFileName(project);
 								// Every file whose name starts with the assembly's base name is
 								// copied, so companion files next to the .dll are copied along
 								// with it. A name such as "Foo.Bar.dll" also matches
@@ -1065,7 +1060,7 @@ namespace DraveTo
 							string[] assemblies = Directory.GetFiles(folder);
 							foreach(string assembly in assemblies)
 							{
-								string asmFile = assembly.Substring(assembly.LastIndexOf("\\") + 1);
+								string asmFile = Path.GetFileName(assembly);
 								// This uses the same prefix match as the build branch. All files
 								// in the source folder that start with the assembly's base name
 								// are copied over the shared folder, overwriting older copies.
@@ -1365,6 +1360,11 @@ namespace DraveTo
 		private void SwapUtilityDlg_Load(object sender, System.EventArgs e)
 		{
 			initDlg=new Initialize();
+			// Compiler access and toolbox setup run on a worker thread while the Initialize dialog
+			// is shown modally. The thread closes that dialog through Invoke, so the close runs
+			// on the UI thread and releases the Load handler.
+			Thread init = new Thread( new ThreadStart( ShowInitDlgByThread ));
+			init.Start();
 			initDlg.ShowDialog();
 
 			DataTable table = new DataTable();
@@ -1399,7 +1399,7 @@ namespace DraveTo
 				int nonMainVersionCount = 0;
 				foreach(string version in nonMainVersions)
 				{
-					string toAdd = version.Substring(version.LastIndexOf("\\") + 1);
+					string toAdd = Path.GetFileName(version);
 					table.Rows.Add( new object[] { toAdd, this.installDir } ); 
 
 					try
