@@ -41,6 +41,7 @@ key "$S" InstallDir string "$suite" version string 1.6.1.8 PublicAssemblies stri
 products "$S" 1
 key "$S\\InstalledVersions\\3.0.0.0" "" string "$new"
 products "$S\\InstalledVersions\\3.0.0.0" 0
+key 'SOFTWARE\Microsoft\.NetFramework' sdkInstallRoot string "$stubs/sdk/"
 
 # The Grid product's sources, its solution and project in the VS .NET 2003 format.
 src=$new/Grid/Src

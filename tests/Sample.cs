@@ -14,17 +14,20 @@ namespace DraveTo.Tests
 {
 	/// <summary>
 	/// One sample installation for the test process, laid by stubs/sample-install.sh before the
-	/// program first reads the registry; the current folder (where config2.hji lives) is its root.
+	/// program first reads the registry, with its own assembly cache; the current folder (where config2.hji lives) is its root.
 	/// </summary>
 	static class Sample
 	{
 		public static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
 		public static readonly string Root = Path.Combine(Path.GetTempPath(), "draveto-tests-" + Process.GetCurrentProcess().Id);
 
+		public static readonly string Gac = Root + "/gac";
+
 		static Sample()
 		{
 			Run("sh", Stubs + "/sample-install.sh " + Root);
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Root + "/registry");
+			Environment.SetEnvironmentVariable("GAC_ROOT", Gac);
 			Environment.CurrentDirectory = Root;
 		}
 

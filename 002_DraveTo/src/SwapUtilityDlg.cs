@@ -1506,6 +1506,13 @@ namespace DraveTo
 				for(int s = 0; s < settings.Length; s++)
 					settings[s] = bool.Parse(settingsReader.ReadLine());
 
+				// The version is selected first, so the flags below are checked against it.
+				for(int ind = 0; ind < this.configCombo.Items.Count; ind++)
+				{
+					if(((DataRowView)this.configCombo.Items[ind])[0].ToString() == toMatch)
+						this.configCombo.SelectedIndex = ind;
+				}
+
 				UserDebugRadio.Checked = settings[0];
 				UserReleaseRadio.Checked = settings[1];
 				PrebuiltRadio.Checked = settings[2];
@@ -1513,12 +1520,6 @@ namespace DraveTo
 				DotNet2003Radio.Checked = settings[4];
 				Update2002Toolbox.Checked = settings[5];
 				Update2003Toolbox.Checked = settings[6];
-
-				for(int ind = 0; ind < this.configCombo.Items.Count; ind++)
-				{
-					if(((DataRowView)this.configCombo.Items[ind])[0].ToString() == toMatch)
-						this.configCombo.SelectedIndex = ind;
-				}
 			}
 			catch
 			{
