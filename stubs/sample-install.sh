@@ -42,6 +42,8 @@ products "$S" 1
 key "$S\\InstalledVersions\\3.0.0.0" "" string "$new"
 products "$S\\InstalledVersions\\3.0.0.0" 0
 key 'SOFTWARE\Microsoft\.NetFramework' sdkInstallRoot string "$stubs/sdk/"
+key 'SOFTWARE\Microsoft\VisualStudio\7.0\Setup\VS' EnvironmentPath string "$stubs/vs/devenv.exe"
+key 'SOFTWARE\Microsoft\VisualStudio\7.1\Setup\VS' EnvironmentPath string "$stubs/vs/devenv.exe"
 
 # The Grid product's sources, its solution and project in the VS .NET 2003 format.
 src=$new/Grid/Src

@@ -14,7 +14,9 @@ namespace DraveTo.Tests
 {
 	/// <summary>
 	/// One sample installation for the test process, laid by stubs/sample-install.sh before the
-	/// program first reads the registry, with its own assembly cache; the current folder (where config2.hji lives) is its root.
+	/// program first reads the registry, with its own assembly cache and application-data folder
+	/// (where the Visual Studio stand-in keeps its toolboxes); the current folder (where
+	/// config2.hji lives) is its root.
 	/// </summary>
 	static class Sample
 	{
@@ -22,12 +24,14 @@ namespace DraveTo.Tests
 		public static readonly string Root = Path.Combine(Path.GetTempPath(), "draveto-tests-" + Process.GetCurrentProcess().Id);
 
 		public static readonly string Gac = Root + "/gac";
+		public static readonly string Config = Root + "/config";
 
 		static Sample()
 		{
 			Run("sh", Stubs + "/sample-install.sh " + Root);
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Root + "/registry");
 			Environment.SetEnvironmentVariable("GAC_ROOT", Gac);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Config);
 			Environment.CurrentDirectory = Root;
 		}
 

@@ -1,0 +1,54 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace DraveTo.Tests
+{
+	public class VisualStudioTests
+	{
+		[Fact]
+		public void OkAddsEachVisibleComponentToBothToolboxesOnce()
+		{
+			string[] files = { Path.Combine(Sample.Config, "VisualStudio.DTE.7.toolbox.txt"), Path.Combine(Sample.Config, "VisualStudio.DTE.7.1.toolbox.txt") };
+			foreach (string file in files)
+				File.Delete(file);
+			for (int run = 0; run < 2; run++)
+			{
+				Assert.Equal(new[] { "Update Complete" }, OkTests.Ok("3.0.0.0", "PrebuiltRadio", "DotNet2002Radio", true));
+				foreach (string file in files)
+					Assert.Equal(new[] { "GridControl", "GridDataSource", "Pointer", "SharedTimer", "[Syncfusion]" },
+						File.ReadAllLines(file).Select(line => line.Split('\t')[0]).OrderBy(name => name, System.StringComparer.Ordinal));
+			}
+		}
+
+		[Fact]
+		public void UserBuildsRewriteTheProjectToTheFrameworkAndBuildFromSource()
+		{
+			string src = Path.Combine(Sample.Root, "Essential/3.0.0.0/Grid/Src");
+			if (Directory.Exists(Path.Combine(src, "../Bin")))
+				Directory.Delete(Path.Combine(src, "../Bin"), true);
+
+			Assert.Equal(new[] { "Update Complete" }, OkTests.Ok("3.0.0.0", "UserDebugRadio", "DotNet2002Radio"));
+			AssertFormat(src, "1.0", "7.00");
+			AssertBuilt(Path.Combine(src, "../Bin/Debug/Demo.Grid.dll"));
+
+			Assert.Equal(new[] { "Update Complete" }, OkTests.Ok("3.0.0.0", "UserReleaseRadio", "DotNet2003Radio"));
+			AssertFormat(src, "2.0", "8.00");
+			AssertBuilt(Path.Combine(src, "../Bin/Release/Demo.Grid.dll"));
+		}
+
+		static void AssertFormat(string src, string schema, string format)
+		{
+			Assert.Contains("SchemaVersion = \"" + schema + "\"", File.ReadAllText(Path.Combine(src, "Demo.Grid.csproj")));
+			Assert.Contains("Format Version " + format, File.ReadAllText(Path.Combine(src, "Demo.Grid.sln")));
+		}
+
+		static void AssertBuilt(string built)
+		{
+			byte[] bytes = File.ReadAllBytes(built);
+			Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(Sample.Root, "Public/Demo.Grid.dll")));
+			string cached = Directory.GetDirectories(Path.Combine(Sample.Gac, "mono/gac/Demo.Grid")).Single();
+			Assert.Equal(bytes, File.ReadAllBytes(Path.Combine(cached, "Demo.Grid.dll")));
+		}
+	}
+}
