@@ -7,7 +7,7 @@ set -e
 mkdir -p "$1"
 root=$(cd "$1" && pwd)
 stubs=$(cd "$(dirname "$0")" && pwd)
-suite=$root/Essential
+suite=$root/Suite
 new=$suite/3.0.0.0
 rm -rf "$root/registry"
 mkdir -p "$root/Public" "$suite/PreCompiledAssemblies/1.6.1.8" "$new/PreCompiledAssemblies/3.0.0.0/1.0" \

@@ -12,7 +12,7 @@ namespace DraveTo.Tests
 		[Fact]
 		public void ProcessAssemblyListsOnlyVisibleComponentsInItsOwnDomain()
 		{
-			string grid = Path.Combine(Sample.Root, "Essential/3.0.0.0/PreCompiledAssemblies/3.0.0.0/1.1/Demo.Grid.dll");
+			string grid = Path.Combine(Sample.Root, "Suite/3.0.0.0/PreCompiledAssemblies/3.0.0.0/1.1/Demo.Grid.dll");
 			string name = AssemblyName.GetAssemblyName(grid).FullName;
 			AssemblyLoader loader = new AssemblyLoader();
 			string[] types;

@@ -9,8 +9,8 @@ namespace DraveTo.Tests
 	public class OkTests
 	{
 		static readonly string Public = Path.Combine(Sample.Root, "Public");
-		static readonly string Older = Path.Combine(Sample.Root, "Essential/PreCompiledAssemblies/1.6.1.8");
-		static readonly string Newer = Path.Combine(Sample.Root, "Essential/3.0.0.0/PreCompiledAssemblies/3.0.0.0");
+		static readonly string Older = Path.Combine(Sample.Root, "Suite/PreCompiledAssemblies/1.6.1.8");
+		static readonly string Newer = Path.Combine(Sample.Root, "Suite/3.0.0.0/PreCompiledAssemblies/3.0.0.0");
 
 		internal static string[] Cached(string name)
 		{

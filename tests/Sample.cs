@@ -45,8 +45,8 @@ namespace DraveTo.Tests
 		}
 
 		/// <summary>
-		/// Shows SwapUtilityDlg as Main does and runs step once its Load handler is done; closes
-		/// the dialog if step left it open. Message boxes are closed by their first button, as a
+		/// Shows SwapUtilityDlg as Main does and runs step once its Load handler is done; clicks
+		/// Cancel if step left it open. Message boxes are closed by their first button, as a
 		/// user would, and their texts returned.
 		/// </summary>
 		public static List<string> Dialog(Action<SwapUtilityDlg> step)
@@ -73,7 +73,7 @@ namespace DraveTo.Tests
 					try { step(dlg); }
 					catch (Exception ex) { error = ex; }
 					if (!dlg.IsDisposed)
-						dlg.Close();
+						Field<Button>(dlg, "Cancel").PerformClick();
 				}));
 				dlg.ShowDialog();
 				closer.Dispose();

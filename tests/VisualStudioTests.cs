@@ -15,16 +15,21 @@ namespace DraveTo.Tests
 			for (int run = 0; run < 2; run++)
 			{
 				Assert.Equal(new[] { "Update Complete" }, OkTests.Ok("3.0.0.0", "PrebuiltRadio", "DotNet2002Radio", true));
+				// One tab: the second run finds the tab that the first one added.
 				foreach (string file in files)
-					Assert.Equal(new[] { "GridControl", "GridDataSource", "Pointer", "SharedTimer", "[Syncfusion]" },
-						File.ReadAllLines(file).Select(line => line.Split('\t')[0]).OrderBy(name => name, System.StringComparer.Ordinal));
+				{
+					string[] lines = File.ReadAllLines(file);
+					Assert.Single(lines, line => line.StartsWith("["));
+					Assert.Equal(new[] { "GridControl", "GridDataSource", "Pointer", "SharedTimer" },
+						lines.Skip(1).Select(line => line.Split('\t')[0]).OrderBy(name => name, System.StringComparer.Ordinal));
+				}
 			}
 		}
 
 		[Fact]
 		public void UserBuildsRewriteTheProjectToTheFrameworkAndBuildFromSource()
 		{
-			string src = Path.Combine(Sample.Root, "Essential/3.0.0.0/Grid/Src");
+			string src = Path.Combine(Sample.Root, "Suite/3.0.0.0/Grid/Src");
 			if (Directory.Exists(Path.Combine(src, "../Bin")))
 				Directory.Delete(Path.Combine(src, "../Bin"), true);
 
