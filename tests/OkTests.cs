@@ -18,7 +18,7 @@ namespace DraveTo.Tests
 			return Directory.Exists(dir) ? Directory.GetDirectories(dir).Select(version => Path.GetFileName(version).Split('_')[0]).ToArray() : new string[0];
 		}
 
-		internal static void AssertCopied(string from, string version)
+		static void AssertCopied(string from, string version)
 		{
 			foreach (string name in new[] { "Demo.Shared", "Demo.Grid" })
 			{
@@ -27,7 +27,8 @@ namespace DraveTo.Tests
 			}
 		}
 
-		// Chooses version, configuration and framework, leaves the toolboxes alone, and clicks OK.
+		// Chooses version, configuration and framework, checks both toolbox boxes or neither, and
+		// clicks OK; returns the texts of the message boxes.
 		internal static string[] Ok(string version, string configuration, string framework, bool toolbox = false)
 		{
 			return Sample.Dialog(dlg =>

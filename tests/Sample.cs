@@ -35,13 +35,12 @@ namespace DraveTo.Tests
 			Environment.CurrentDirectory = Root;
 		}
 
-		public static string Run(string file, string arguments)
+		static void Run(string file, string arguments)
 		{
 			var process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false, RedirectStandardOutput = true });
 			string output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
 			Assert.True(process.ExitCode == 0, file + " " + arguments + ": " + output);
-			return output;
 		}
 
 		/// <summary>

@@ -11,23 +11,24 @@ namespace DraveTo
 		/// </summary>
 		private void SetupCompilerAccess()
 		{
-			try
-			{
-				dte = (EnvDTE._DTE)Interaction.CreateObject("VisualStudio.DTE.7", "");
-				dotnet2002available = true;
-			}
-			catch
-			{
-			}
-			try
-			{
-				dte2003 = (EnvDTE._DTE)Interaction.CreateObject("VisualStudio.DTE.7.1", "");
-				dotnet2003available = true;
-			}
-			catch
-			{
-			}
+			dte = CreateAutomation("VisualStudio.DTE.7");
+			dotnet2002available = dte != null;
+			dte2003 = CreateAutomation("VisualStudio.DTE.7.1");
+			dotnet2003available = dte2003 != null;
 			compilerAccessComplete = true;
+		}
+
+		// The automation object of one Visual Studio version, or null where it can't be created.
+		private static EnvDTE._DTE CreateAutomation(string progId)
+		{
+			try
+			{
+				return (EnvDTE._DTE)Interaction.CreateObject(progId, "");
+			}
+			catch
+			{
+				return null;
+			}
 		}
 	}
 }
