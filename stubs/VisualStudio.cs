@@ -1,26 +1,28 @@
 // Stand-in for Visual Studio .NET 2002 and 2003 automation (ProgIds VisualStudio.DTE.7 and
 // VisualStudio.DTE.7.1): a toolbox of tabs and items, kept per version in a plain text file under
-// the user's application-data folder, read when created and written at Quit. Members that the
-// assembly manager never calls throw NotSupportedException.
+// the user's application-data folder, read when created and written at Quit. A version counts as
+// installed while its key SOFTWARE\Microsoft\VisualStudio\7.0 or 7.1 is in the registry. Members
+// that the assembly manager never calls throw NotSupportedException.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using EnvDTE;
+using Microsoft.Win32;
 
 namespace VisualStudioStandIn
 {
 	[ProgId("VisualStudio.DTE.7")]
 	public class StandInDTE2002 : StandInDTE
 	{
-		public StandInDTE2002() : base("VisualStudio.DTE.7") {}
+		public StandInDTE2002() : base("VisualStudio.DTE.7", "7.0") {}
 	}
 
 	[ProgId("VisualStudio.DTE.7.1")]
 	public class StandInDTE2003 : StandInDTE
 	{
-		public StandInDTE2003() : base("VisualStudio.DTE.7.1") {}
+		public StandInDTE2003() : base("VisualStudio.DTE.7.1", "7.1") {}
 	}
 
 	public abstract class StandInDTE : _DTE
@@ -29,8 +31,11 @@ namespace VisualStudioStandIn
 		readonly StandInBox box = new StandInBox();
 
 		// Each tab is a line "[name]", followed by a line "name<TAB>data" for each of its items.
-		protected StandInDTE(string progId)
+		protected StandInDTE(string progId, string version)
 		{
+			using (RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\VisualStudio\\" + version))
+				if (key == null)
+					throw new COMException(progId + " is not registered.");
 			file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), progId + ".toolbox.txt");
 			if (!File.Exists(file))
 				return;

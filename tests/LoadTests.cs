@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace DraveTo.Tests
@@ -61,6 +62,24 @@ namespace DraveTo.Tests
 				foreach (string name in new[] { "DotNet2002Radio", "DotNet2003Radio", "UserDebugRadio", "UserReleaseRadio" })
 					Assert.True(Sample.Field<RadioButton>(dlg, name).Enabled, name);
 			});
+
+			// 2.5.0.6 is after the structure change (2.0.2.4), though its third field is lower.
+			const string added = @"SOFTWARE\Syncfusion\Essential Suite\InstalledVersions\2.5.0.6";
+			Registry.LocalMachine.CreateSubKey(added).SetValue("", Sample.Root);
+			foreach (string product in new[] { "Shared", "Grid" })
+				Registry.LocalMachine.CreateSubKey(added + "\\" + product + "\\Components");
+			try
+			{
+				Assert.Empty(Sample.Dialog(dlg =>
+				{
+					Select(dlg, "2.5.0.6");
+					Assert.True(Sample.Field<RadioButton>(dlg, "DotNet2003Radio").Enabled);
+				}));
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(added);
+			}
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Microsoft.Win32;
 using Xunit;
 
 namespace DraveTo.Tests
@@ -23,6 +24,19 @@ namespace DraveTo.Tests
 					Assert.Equal(new[] { "GridControl", "GridDataSource", "Pointer", "SharedTimer" },
 						lines.Skip(1).Select(line => line.Split('\t')[0]).OrderBy(name => name, System.StringComparer.Ordinal));
 				}
+			}
+
+			// Without VS .NET 2003, its toolbox box (checked by default) is passed over.
+			const string vs2003 = @"SOFTWARE\Microsoft\VisualStudio\7.1";
+			object environmentPath = Registry.LocalMachine.OpenSubKey(vs2003 + @"\Setup\VS").GetValue("EnvironmentPath");
+			Registry.LocalMachine.DeleteSubKeyTree(vs2003);
+			try
+			{
+				Assert.Equal(new[] { "Update Complete" }, OkTests.Ok("3.0.0.0", "PrebuiltRadio", "DotNet2002Radio", true));
+			}
+			finally
+			{
+				Registry.LocalMachine.CreateSubKey(vs2003 + @"\Setup\VS").SetValue("EnvironmentPath", environmentPath);
 			}
 		}
 

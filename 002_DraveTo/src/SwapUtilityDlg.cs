@@ -588,6 +588,7 @@ namespace DraveTo
 		private bool GetComponentInstallStatus(string regUrl)
 		{
 			RegistryKey key = null;
+			bProductInstalled = false;
 
 			//Check if the chart is installed.
 			key = rootKey.OpenSubKey(regUrl + "\\Chart");
@@ -928,13 +929,14 @@ namespace DraveTo
 			}
 			else
 			{
+				key.Close();
 				key = rootKey.OpenSubKey("SOFTWARE\\Syncfusion\\Essential Suite");
 				object installDir = key.GetValue("InstallDir");
 				if (installDir != null)
 				{
 					BinPath = installDir.ToString() + BinPath;
-					key.Close();
 				}
+				key.Close();
 			}
 
 			//Build the path for the precompiled assemblies. Versions with the new folder structure have the framework version in the folder path.
@@ -1085,13 +1087,13 @@ namespace DraveTo
 
 				// The toolbox is refreshed from assemblyPath, the source location, not from the
 				// copy in the shared folder.
-				if (Update2002Toolbox.Checked)
+				if (Update2002Toolbox.Checked && dotnet2002available)
 				{
 					UpdateText.Text = "Updating VS.Net 2002 Toolbox for " + assemblyPath.Substring(assemblyPath.LastIndexOf("\\") + 1);
 					UpdateText.Refresh();
 					UpdateToolbox(assemblyPath, dte, toolBox, syncTab  );
 				}
-				if (Update2003Toolbox.Checked)
+				if (Update2003Toolbox.Checked && dotnet2003available)
 				{
 					UpdateText.Text = "Updating VS.Net 2003 Toolbox for " + assemblyPath.Substring(assemblyPath.LastIndexOf("\\") + 1);
 					UpdateText.Refresh();
@@ -1343,8 +1345,9 @@ namespace DraveTo
 					Application.DoEvents();
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show("There was an error updating the toolbox for " + assemblyName + ".\n\n" + ex.Message);
 			}
 			finally
 			{
@@ -1450,7 +1453,9 @@ namespace DraveTo
 				{
 					// The default value of each InstalledVersions subkey holds the install path
 					// shown as that version's combo value.
-					table.Rows.Add( new object[] { folder, postStructureChange.OpenSubKey(folder).GetValue("").ToString() } ); 
+					RegistryKey versionKey = postStructureChange.OpenSubKey(folder);
+					table.Rows.Add( new object[] { folder, versionKey.GetValue("").ToString() } ); 
+					versionKey.Close();
 					try
 					{
 						string [] versionArr = folder.Split(new char[1]{'.'});
@@ -1565,6 +1570,7 @@ namespace DraveTo
 								postStructureChangeVersion = false;
 								break;
 							}
+						break;
 					}
 
 
@@ -1580,7 +1586,8 @@ namespace DraveTo
 
 					// For versions before the structure change, helper assemblies are offered only
 					// when the selection equals the "version" value of the main suite key.
-					if (configCombo.Text.Trim() == rootKey.OpenSubKey(computedRegKeyPath).GetValue("version").ToString())
+					RegistryKey suiteKey = rootKey.OpenSubKey(computedRegKeyPath);
+					if (configCombo.Text.Trim() == suiteKey.GetValue("version").ToString())
 					{
 						helperAssemblies = true;
 					}
@@ -1588,6 +1595,7 @@ namespace DraveTo
 					{
 						helperAssemblies = false;
 					}
+					suiteKey.Close();
 				}
 			}
 			else
