@@ -855,10 +855,10 @@ namespace DraveTo
 			string snPath = NetRootKey.GetValue(sdkRootValue).ToString() + "bin\\sn.exe";
 			NetRootKey.Close();
 
-			string[] projectFiles = Directory.GetFiles(BinPath);
-			foreach(string project in projectFiles)
+			string[] files = Directory.GetFiles(BinPath);
+			foreach(string file in files)
 			{
-				string asmFile = Path.GetFileName(project);
+				string asmFile = Path.GetFileName(file);
 				if (asmFile.EndsWith(".dll"))
 				{
 					string asmName = asmFile.Substring(0, asmFile.Length - 4);
@@ -872,7 +872,7 @@ namespace DraveTo
 					// install, and both tools are waited for in turn.
 					Process rsaVerifySkip = new Process();
 					rsaVerifySkip.StartInfo.FileName = snPath;
-					rsaVerifySkip.StartInfo.Arguments = "-Vr \"" + project + "\"";
+					rsaVerifySkip.StartInfo.Arguments = "-Vr \"" + file + "\"";
                     rsaVerifySkip.StartInfo.CreateNoWindow  = true;
 					rsaVerifySkip.StartInfo.UseShellExecute = false;
 					rsaVerifySkip.Start();
@@ -880,7 +880,7 @@ namespace DraveTo
 
 					Process gacInstall = new Process();
 					gacInstall.StartInfo.FileName = gacPath;
-					gacInstall.StartInfo.Arguments = "/i \"" + project + "\"";
+					gacInstall.StartInfo.Arguments = "/i \"" + file + "\"";
 					gacInstall.StartInfo.CreateNoWindow  = true;
 					gacInstall.StartInfo.UseShellExecute = false;
 					gacInstall.Start();
@@ -1006,7 +1006,7 @@ namespace DraveTo
 							// the product folder. "Src\" is then appended to it. For example,
 							// "C:\Suite\Chart\Bin" becomes "C:\Suite\Chart\", and the sources are
 							// read from "C:\Suite\Chart\Src\".
-							string binWithoutVersion = binPath.Substring(0, binPath.Length - 3);
+							string productFolder = binPath.Substring(0, binPath.Length - 3);
 
 							// Project and solution files are rewritten to the format of the chosen
 							// framework before the build. 1.0 uses SchemaVersion 1.0 and Format
@@ -1016,17 +1016,17 @@ namespace DraveTo
 							switch(this.DotNetVersion)
 							{
 								case "1.0":
-									if(File.Exists(binWithoutVersion + "Src\\" + projectFile))
+									if(File.Exists(productFolder + "Src\\" + projectFile))
 									{
-										ModifyFile(binWithoutVersion + "Src\\" + projectFile, "SchemaVersion = \"2.0\"", "SchemaVersion = \"1.0\"");
-										ModifyFile(binWithoutVersion + "Src\\" + solutionFile, "Format Version 8.00", "Format Version 7.00");
+										ModifyFile(productFolder + "Src\\" + projectFile, "SchemaVersion = \"2.0\"", "SchemaVersion = \"1.0\"");
+										ModifyFile(productFolder + "Src\\" + solutionFile, "Format Version 8.00", "Format Version 7.00");
 									}
 									break;
 								case "1.1":
-									if(File.Exists(binWithoutVersion + "Src\\" + projectFile))
+									if(File.Exists(productFolder + "Src\\" + projectFile))
 									{
-										ModifyFile(binWithoutVersion + "Src\\" + projectFile, "SchemaVersion = \"1.0\"", "SchemaVersion = \"2.0\"");
-										ModifyFile(binWithoutVersion + "Src\\" + solutionFile, "Format Version 7.00", "Format Version 8.00");
+										ModifyFile(productFolder + "Src\\" + projectFile, "SchemaVersion = \"1.0\"", "SchemaVersion = \"2.0\"");
+										ModifyFile(productFolder + "Src\\" + solutionFile, "Format Version 7.00", "Format Version 8.00");
 									}
 									break;
 							}
@@ -1036,25 +1036,25 @@ namespace DraveTo
 							// finished.
 							string environmentPath = vsKey.GetValue("EnvironmentPath").ToString().Replace(".exe", ".com");
 							status += "DevEnv path set to " + environmentPath + "\r\n";
-							Process svcBuild = new Process();
-							svcBuild.StartInfo.FileName = environmentPath;
+							Process solutionBuild = new Process();
+							solutionBuild.StartInfo.FileName = environmentPath;
 
-							svcBuild.StartInfo.Arguments = "\"" + binWithoutVersion + "Src\\" + solutionFile + "\" /safemode /rebuild " + config;
-							svcBuild.StartInfo.CreateNoWindow = true;
-							svcBuild.StartInfo.UseShellExecute = true;
-							svcBuild.Start();
-							svcBuild.WaitForExit();
+							solutionBuild.StartInfo.Arguments = "\"" + productFolder + "Src\\" + solutionFile + "\" /safemode /rebuild " + config;
+							solutionBuild.StartInfo.CreateNoWindow = true;
+							solutionBuild.StartInfo.UseShellExecute = true;
+							solutionBuild.Start();
+							solutionBuild.WaitForExit();
 							
-							string[] projectFiles = Directory.GetFiles(folder);
-							foreach(string project in projectFiles)
+							string[] files = Directory.GetFiles(folder);
+							foreach(string file in files)
 							{
-								string asmFile = Path.GetFileName(project);
+								string asmFile = Path.GetFileName(file);
 								// Every file whose name starts with the assembly's base name is
 								// copied, so companion files next to the .dll are copied along
 								// with it. A name such as "Foo.Bar.dll" also matches
 								// "Foo.Bar.Extra.dll".
 								if (asmFile.StartsWith(assyName.Replace(".dll",""))) // We made the call to devenv.com sync, so no need of queueing. but still may not work in some slower machine/heavier loads
-									File.Copy(project, BinPath + "\\" + asmFile, true);
+									File.Copy(file, BinPath + "\\" + asmFile, true);
 							}
 						}
 						else
@@ -1397,10 +1397,10 @@ namespace DraveTo
 			{
 				this.installDir = installDir.ToString();
 				key.Close();
-				string [] nonMainVersions = Directory.GetDirectories(this.installDir +  "\\PreCompiledAssemblies");
+				string [] precompiledVersions = Directory.GetDirectories(this.installDir +  "\\PreCompiledAssemblies");
 
 				int nonMainVersionCount = 0;
-				foreach(string version in nonMainVersions)
+				foreach(string version in precompiledVersions)
 				{
 					string toAdd = Path.GetFileName(version);
 					table.Rows.Add( new object[] { toAdd, this.installDir } ); 
@@ -1553,19 +1553,19 @@ namespace DraveTo
 
 			postStructureChangeVersion = false;
 
-			int [] playtimeVer = {2, 0, 2, 4};
+			int [] structureChangeVer = {2, 0, 2, 4};
 			string computedRegKeyPath = "";
 			string[] verArr = configCombo.Text.Split(new char[1]{'.'});
 
 			if (configCombo.Text.Trim() != "2.0.2.4")
 			{
 				for (int i = 0; i < 4; i++)
-					if (Convert.ToInt16(verArr[i]) > playtimeVer[i])
+					if (Convert.ToInt16(verArr[i]) > structureChangeVer[i])
 					{
 						postStructureChangeVersion = true;
 
 						for (int j = 0; j < i; j++)
-							if (Convert.ToInt16(verArr[j]) < playtimeVer[j])
+							if (Convert.ToInt16(verArr[j]) < structureChangeVer[j])
 							{
 								postStructureChangeVersion = false;
 								break;
