@@ -53,8 +53,7 @@ namespace AppDomainAssemblyLoader
 				}
 			}
 		
-			string[] arClasses = (string[])arList.ToArray(typeof(string));
-			return arClasses;
+			return (string[])arList.ToArray(typeof(string));
 			
 		}
 	}

@@ -11,8 +11,7 @@ namespace DraveTo
         // Methods
         internal string FullAssemblyName(string assemblyfile)
         {
-            Assembly assembly = Assembly.LoadFrom(assemblyfile);
-            return assembly.FullName;
+            return Assembly.LoadFrom(assemblyfile).FullName;
         }
     }
 }

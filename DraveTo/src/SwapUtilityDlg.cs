@@ -727,7 +727,7 @@ namespace DraveTo
 			// than 1 marks the group as built from source.
 			object helperObj = key.GetValue("HelperAssemblies");
 			if (helperObj != null)
-				helpers = ((int)helperObj == 1) ? true : false;
+				helpers = (int)helperObj == 1;
 
 			// srcInstalled only ever turns from false to true. Once any component group reports
 			// HelperAssemblies other than 1, the build options stay available for every later
@@ -1236,14 +1236,12 @@ namespace DraveTo
 			System.Collections.IEnumerator TBEnum;
 			TBEnum = this.Toolbox.ToolBoxTabs.GetEnumerator();
 			TBEnum.MoveNext();
-			bool tabExist=false;
 			for(int i=0;i<countTB;i++)
 			{
 				string tabName=((ToolBoxTab)TBEnum.Current).Name;
 				if(tabName == "Syncfusion")
 				{
 					syncTab = (EnvDTE.ToolBoxTab)TBEnum.Current;
-					tabExist = true;
 					break;
 				}
 				TBEnum.MoveNext();
@@ -1301,7 +1299,7 @@ namespace DraveTo
 				// The Properties window is opened and the tab's first item is selected before
 				// adding. Item indexes in ToolBoxItems start at 1.
 				environment.ExecuteCommand("View.PropertiesWindow", "");
-				((ToolBoxItem)tab.ToolBoxItems.Item(1)).Select();
+				tab.ToolBoxItems.Item(1).Select();
 
 				UpdateText.Text = UpdateText.Text.Replace("Processing Types", "Adding Types to Toolbox");
 				UpdateText.Refresh();
@@ -1318,9 +1316,9 @@ namespace DraveTo
 					{
 						try
 						{
-							if (((ToolBoxItem)tab.ToolBoxItems.Item(i)).Name == typeName)
+							if (tab.ToolBoxItems.Item(i).Name == typeName)
 							{
-								((ToolBoxItem)tab.ToolBoxItems.Item(i)).Delete();
+								tab.ToolBoxItems.Item(i).Delete();
 								break;
 							}
 						}
@@ -1399,7 +1397,6 @@ namespace DraveTo
 				key.Close();
 				string [] precompiledVersions = Directory.GetDirectories(this.installDir +  "\\PreCompiledAssemblies");
 
-				int nonMainVersionCount = 0;
 				foreach(string version in precompiledVersions)
 				{
 					string toAdd = Path.GetFileName(version);
@@ -1439,7 +1436,6 @@ namespace DraveTo
 					}
 					catch
 					{}
-					nonMainVersionCount++;
 				}
 			}
 
