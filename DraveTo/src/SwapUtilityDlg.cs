@@ -929,8 +929,6 @@ namespace DraveTo
 			}
 			else
 			{
-				key.Close();
-				key = rootKey.OpenSubKey("SOFTWARE\\Syncfusion\\Essential Suite");
 				object installDir = key.GetValue("InstallDir");
 				if (installDir != null)
 				{
